@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace CapstoneEventMusicEditor.UI
+{
+    public partial class App : Application
+    {
+    }
+}
