@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using CapstoneEventMusicEditor.UI.EventEditor;
 using Xunit;
 
@@ -23,6 +24,37 @@ namespace CapstoneEventMusicEditor.Tests
 
             Assert.Equal(plan, EventPlayer.Deserialize(path));
             File.Delete(path);
+        }
+
+        [Fact]
+        public void EventsPlayerSendsEachEffectToTheController()
+        {
+            using (var controller = new LedController())
+            {
+                Assert.True(EventPlayer.EventsPlayer(new EventConfig { Color = 2, FcnNumber = 3 }));
+                Assert.True(EventPlayer.EventsPlayer(new EventConfig { Color = 1, FcnNumber = 0 }));
+
+                Assert.Equal("c2f3c1f0", controller.Receive(8));
+            }
+        }
+
+        [Fact]
+        public void RandomEventsPlayerSendsAColourAndAnEffect()
+        {
+            using (var controller = new LedController())
+            {
+                Assert.True(EventPlayer.RandomEventsPlayer());
+
+                Assert.Matches(new Regex("^c[0-3]f[0-4]$"), controller.Receive(4));
+            }
+        }
+
+        [Fact]
+        public void WithNoControllerEventsPlayerReturnsFalse()
+        {
+            Assert.False(File.Exists("COM4"));
+
+            Assert.False(EventPlayer.EventsPlayer(new EventConfig { Color = 2, FcnNumber = 3 }));
         }
     }
 }
