@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using CapstoneEventMusicEditor.UI.EventEditor;
 using Xunit;
@@ -46,6 +47,20 @@ namespace CapstoneEventMusicEditor.Tests
                 Assert.True(EventPlayer.RandomEventsPlayer());
 
                 Assert.Matches(new Regex("^c[0-3]f[0-4]$"), controller.Receive(4));
+            }
+        }
+
+        [Fact]
+        public void RepeatedRandomEventsPlayerCallsSendEveryEffectUpToCircle()
+        {
+            using (var controller = new LedController())
+            {
+                for (int i = 0; i < 60; i++) EventPlayer.RandomEventsPlayer();
+
+                var effects = Regex.Matches(controller.Receive(240), "f([0-9])").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToList();
+                Assert.Equal(60, effects.Count);
+                Assert.Contains(4, effects);
+                Assert.DoesNotContain(effects, e => e > 4);
             }
         }
 

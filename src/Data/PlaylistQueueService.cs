@@ -40,23 +40,19 @@ namespace CapstoneEventMusicEditor.UI.Data
             set
             {
                 _songQueue = value;
+                _lengthOfQueue = value.Count;
             }
         }
 
         public static void AddSongToPlaylist(int SongId)
         {
             SongQueue.Add(SongId);
-            // The count is kept apart from the list, so assigning SongQueue directly leaves
-            // LengthOfQueue out of step.
             _lengthOfQueue++;
         }
 
         public static void RemoveAllSongsFromPlaylist()
         {
             SongQueue.Clear();
-            // After clearing, the list keeps a single 0 entry while LengthOfQueue reads 0, so
-            // SongQueue.Count is then one more than LengthOfQueue.
-            SongQueue.Add(0);
             _lengthOfQueue = 0;
             _songNumberInQueue = 0;
         }

@@ -29,6 +29,9 @@ namespace CapstoneEventMusicEditor.UI.EventEditor
         /// </summary>
         private static SerialPort mySerialPort = new SerialPort("COM4", 9600);
 
+        // One Random serves every RandomEventsPlayer call, so calls close together still differ.
+        private static Random Rand = new Random();
+
         //Persistant Booleans
         private static bool doesPathToEventsExist;
         private static bool clearedBeforeLeaving;
@@ -103,14 +106,14 @@ namespace CapstoneEventMusicEditor.UI.EventEditor
                 // The message is "c", the colour number, "f", then the function number, with no
                 // separator or terminator; for Color 2 and FcnNumber 3 it writes "c2f3".
                 mySerialPort.Write("c" + Current.Color + "f" + Current.FcnNumber);
-                // If Write throws, this Close is skipped and the port may stay open, which would
-                // make later Open calls fail.
                 mySerialPort.Close();
                 return true;
             }
             catch
             {
                 //Do nothing if not connected
+                // A failed Write leaves the port open; closing it lets later sends open it again.
+                mySerialPort.Close();
                 return false;
             }
 
@@ -126,13 +129,10 @@ namespace CapstoneEventMusicEditor.UI.EventEditor
         {
             try
             {
-                // A new Random per call is seeded from the clock, so calls made very close
-                // together can pick the same colour and function.
-                Random Rand = new Random();
-                // The upper bound of Next is exclusive, so colour and function each fall in 0 to
-                // 3.
+                // The upper bound of Next is exclusive, so colour falls in 0 to 3 and function in
+                // 0 to 4.
                 var color = Rand.Next(0, 4);
-                var fcn = Rand.Next(0, 4);
+                var fcn = Rand.Next(0, 5);
                 mySerialPort.Open();
                 mySerialPort.Write("c" + color + "f" + fcn);
                 mySerialPort.Close();
@@ -141,6 +141,7 @@ namespace CapstoneEventMusicEditor.UI.EventEditor
             catch
             {
                 //Do nothing if not connected
+                mySerialPort.Close();
                 return false;
             }
         }

@@ -273,9 +273,8 @@ namespace CapstoneEventMusicEditor.UI.Songs
                 _popupTimer.Interval = TimeSpan.FromSeconds(1);
                 _popupTimer.Tick += delegate (object obj, EventArgs f) {
                     counter++;
-                    // counter is 1 on the first tick and waitDuration is always at least 1, so
-                    // this test passes on the first tick.
-                    if(counter <= waitDuration)
+                    // Playback restarts once waitDuration ticks have passed.
+                    if(counter >= waitDuration)
                     {
                         AlertPopup.IsOpen = false;
                         AlertPopupSearchText.Text = "PLEASE PLUGIN LEDS INTO COM4";
@@ -429,10 +428,10 @@ namespace CapstoneEventMusicEditor.UI.Songs
             double roundUp = Math.Ceiling(EventPositionEnd.Value/programmedNumber);
             for (int i = (int) roundDown; i < (int) roundUp; i++)
             {
-                // Next(0,4) returns 0 to 3, so function 4 (Circle) never comes out of the
-                // randomizer.
+                // Colours are 0 to 3 and functions 0 to 4 (Circle is 4); Next's upper bound is
+                // exclusive.
                 EventPlayer.CurrentConfig[i].Color = rnd.Next(0,4);
-                EventPlayer.CurrentConfig[i].FcnNumber = rnd.Next(0,4);
+                EventPlayer.CurrentConfig[i].FcnNumber = rnd.Next(0,5);
             }
         }
 
