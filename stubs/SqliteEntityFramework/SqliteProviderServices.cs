@@ -5,7 +5,6 @@
 // back its identity, updating and deleting by key, and creating the tables of a new database file.
 // Every value goes into the SQL as a parameter.
 using System;
-using System.Collections.Generic;
 using System.Data.Common;
 using System.Data.Entity.Core.Common;
 using System.Data.Entity.Core.Common.CommandTrees;
@@ -167,9 +166,6 @@ namespace SqliteEntityFramework
                         return "SELECT *" + From(filter.Input) + " WHERE " + Scalar(filter.Predicate);
                     case DbProjectExpression project:
                         return "SELECT " + Columns(project.Projection) + From(project.Input);
-                    case DbSortExpression sort:
-                        return "SELECT *" + From(sort.Input) + " ORDER BY " +
-                            string.Join(", ", sort.SortOrder.Select(k => Scalar(k.Expression) + (k.Ascending ? "" : " DESC")));
                     case DbLimitExpression limit:
                         return Select(limit.Argument) + " LIMIT " + Scalar(limit.Limit);
                     default:
@@ -197,22 +193,12 @@ namespace SqliteEntityFramework
                         return "NULL";
                     case DbParameterReferenceExpression parameter:
                         return "@" + parameter.ParameterName;
-                    case DbComparisonExpression comparison:
-                        return "(" + Scalar(comparison.Left) + " " + Operators[comparison.ExpressionKind] + " " + Scalar(comparison.Right) + ")";
+                    case DbComparisonExpression equals when equals.ExpressionKind == DbExpressionKind.Equals:
+                        return "(" + Scalar(equals.Left) + " = " + Scalar(equals.Right) + ")";
                     default:
                         throw new NotSupportedException(expression.ExpressionKind.ToString());
                 }
             }
-
-            private static readonly Dictionary<DbExpressionKind, string> Operators = new Dictionary<DbExpressionKind, string>
-            {
-                { DbExpressionKind.Equals, "=" },
-                { DbExpressionKind.NotEquals, "<>" },
-                { DbExpressionKind.LessThan, "<" },
-                { DbExpressionKind.LessThanOrEquals, "<=" },
-                { DbExpressionKind.GreaterThan, ">" },
-                { DbExpressionKind.GreaterThanOrEquals, ">=" },
-            };
         }
     }
 }
