@@ -71,6 +71,15 @@ namespace CapstoneEventMusicEditor.Tests
             Song unlinked = await new SongDataService().GetSongAsync(song.Id);
             Assert.Null(unlinked.FilePathToEvent);
             Assert.False(unlinked.DoesEventExist);
+
+            string slashedPath = System.AppDomain.CurrentDomain.BaseDirectory + "/eventConfig/AC_DC.ext";
+            File.Delete(slashedPath);
+            Song slashed = await StoredSong("AC/DC");
+            viewModel.SetSong(slashed);
+            EventPlayer.ClearedBeforeLeaving = false;
+            viewModel.BackCommand.Execute(null);
+
+            Assert.Equal(plan, EventPlayer.Deserialize(slashedPath));
         }
     }
 }

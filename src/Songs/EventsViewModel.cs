@@ -34,9 +34,9 @@ namespace CapstoneEventMusicEditor.UI.Songs
         private async void OnBack()
         {
             string filePath = System.AppDomain.CurrentDomain.BaseDirectory;
-            // The file name comes from the song name, so renaming a song points this at a
-            // different file.
-            filePath = filePath + "/eventConfig/" + Song.SongName + ".ext";
+            // The file name comes from the song name, with characters that a file name can't hold
+            // turned into "_", so renaming a song points this at a different file.
+            filePath = filePath + "/eventConfig/" + string.Join("_", Song.SongName.Split(Path.GetInvalidFileNameChars())) + ".ext";
 
             if(EventPlayer.ClearedBeforeLeaving == false)
             {
@@ -47,7 +47,8 @@ namespace CapstoneEventMusicEditor.UI.Songs
             }
             else if (EventPlayer.DoesPathToEventsExist)
             {
-                File.Delete(filePath);
+                // The saved plan's own path, which an earlier song name may have given.
+                File.Delete(_editingSong.FilePathToEvent);
                 UpdateSong(Song, _editingSong, null);
                 // Overrides the true that UpdateSong always sets.
                 _editingSong.DoesEventExist = false;
