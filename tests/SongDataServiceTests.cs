@@ -27,6 +27,8 @@ namespace CapstoneEventMusicEditor.Tests
             first.Artist = "C";
             await repo.UpdateSongAsync(first);
             Assert.Equal("C", (await new SongDataService().GetSongAsync(first.Id)).Artist);
+            await repo.UpdateSongAsync(new Song { Id = first.Id, SongName = "One", Artist = "D", PathToSong = "one.mp3" });
+            Assert.Equal("D", (await new SongDataService().GetSongAsync(first.Id)).Artist);
 
             await repo.DeleteSongAsync(second.Id);
             Assert.Null(await new SongDataService().GetSongAsync(second.Id));

@@ -44,15 +44,18 @@ namespace CapstoneEventMusicEditor.UI.Data
         public async Task<Song> UpdateSongAsync(Song song)
         {
             // Attaching a second instance with an id the context already tracks would throw, so
-            // Attach runs only when no local copy exists.
-            if (!_context.Songs.Local.Any(c => c.Id == song.Id))
+            // Attach runs only when no local copy exists; else the local copy takes its values.
+            Song tracked = _context.Songs.Local.FirstOrDefault(c => c.Id == song.Id);
+            if (tracked == null)
             {
                 _context.Songs.Attach(song);
+                tracked = song;
             }
+            _context.Entry(tracked).CurrentValues.SetValues(song);
 
             // Marking the whole entity Modified writes every column, not just the ones that
             // changed.
-            _context.Entry(song).State = EntityState.Modified;
+            _context.Entry(tracked).State = EntityState.Modified;
             await _context.SaveChangesAsync();
             return song;
         }
