@@ -1,6 +1,7 @@
 using System;
 using CapstoneEventMusicEditor.DataAccess;
 using CapstoneEventMusicEditor.UI.Data;
+using System.IO;
 using Microsoft.Win32;
 using NAudio.Wave;
 
@@ -162,7 +163,7 @@ namespace CapstoneEventMusicEditor.UI.Songs
                     }
 
                     openFileDialog.FileName = Song.PathToSong;
-                    if((bool) openFileDialog.CheckFileExists)
+                    if(File.Exists(Song.PathToSong))
                     {
                         AudioFileReader reader = new AudioFileReader(Song.PathToSong);
 
