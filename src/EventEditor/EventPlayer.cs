@@ -174,13 +174,15 @@ namespace CapstoneEventMusicEditor.UI.EventEditor
         /// <returns></returns>
         public static EventConfig[] Deserialize(String filePath)
         {
-            StreamReader streamReader = new StreamReader(filePath);
-            // Only XML holding an EventConfig array, as written by Serialize, is accepted; other
-            // content throws from Deserialize.
-            XmlSerializer serializer = new XmlSerializer(typeof(EventConfig[]));
-            var obj = serializer.Deserialize(streamReader);
-            streamReader.Close();
-            return (EventConfig[])obj;
+            using (StreamReader streamReader = new StreamReader(filePath))
+            {
+                // Only XML holding an EventConfig array, as written by Serialize, is accepted;
+                // other content throws from Deserialize, and the reader is still closed.
+                XmlSerializer serializer = new XmlSerializer(typeof(EventConfig[]));
+                var obj = serializer.Deserialize(streamReader);
+                streamReader.Close();
+                return (EventConfig[])obj;
+            }
         }
     }
 }
