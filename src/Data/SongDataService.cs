@@ -51,7 +51,10 @@ namespace CapstoneEventMusicEditor.UI.Data
                 _context.Songs.Attach(song);
                 tracked = song;
             }
-            _context.Entry(tracked).CurrentValues.SetValues(song);
+            else
+            {
+                _context.Entry(tracked).CurrentValues.SetValues(song);
+            }
 
             // Marking the whole entity Modified writes every column, not just the ones that
             // changed.
