@@ -27,7 +27,7 @@ namespace CapstoneEventMusicEditor.UI.Songs
         /// Length in seconds of one song segment; each CurrentConfig slot covers this many seconds,
         /// so a 100 second song gets ceil(100/3) = 34 slots.
         /// </summary>
-        private int programmedNumber = 3;
+        private int secondsPerSegment = 3;
         private DispatcherTimer _playfor;
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace CapstoneEventMusicEditor.UI.Songs
         private double currentArrayValue;
         private EventConfig songEvent;
         private double totalDuration;
-        private double c;
+        private double currentSeconds;
         private double untilTime;
         private int arrayLength;
 
@@ -100,7 +100,7 @@ namespace CapstoneEventMusicEditor.UI.Songs
             waveOut.Init(reader);
 
             // Find the amount of events a song should have
-            arrayLength = (int) Math.Ceiling((reader.TotalTime.TotalSeconds / programmedNumber));
+            arrayLength = (int) Math.Ceiling((reader.TotalTime.TotalSeconds / secondsPerSegment));
 
             if(EventPlayer.DoesPathToEventsExist){
                 // A saved plan replaces the new array, so its length comes from the file rather
@@ -258,9 +258,9 @@ namespace CapstoneEventMusicEditor.UI.Songs
         {
                 // Derived from the current position: at 10 s, ceil(10/3) = 4, 4 % 3 = 1, so
                 // waitDuration = 2.
-                int roundUpNum = (int) Math.Ceiling(reader.CurrentTime.TotalSeconds/programmedNumber);
-                int waitDuration = roundUpNum % programmedNumber;
-                waitDuration = programmedNumber - waitDuration;
+                int roundUpNum = (int) Math.Ceiling(reader.CurrentTime.TotalSeconds/secondsPerSegment);
+                int waitDuration = roundUpNum % secondsPerSegment;
+                waitDuration = secondsPerSegment - waitDuration;
                 if(waitDuration == 0)
                 {
                     waitDuration = 1;
@@ -311,7 +311,7 @@ namespace CapstoneEventMusicEditor.UI.Songs
             _playfor.Start();
 
             // Segment count of the chosen range: 10 to 20 s gives ceil(10/3) = 4.
-            totalDuration = Math.Ceiling((EventPositionEnd.Value - EventPositionStart.Value)/3);
+            totalDuration = Math.Ceiling((EventPositionEnd.Value - EventPositionStart.Value)/secondsPerSegment);
 
             waveOut.Play();
         }
@@ -323,18 +323,18 @@ namespace CapstoneEventMusicEditor.UI.Songs
         private void OnTimerTick(object sender, EventArgs e)
         {
 
-            c = reader.CurrentTime.TotalSeconds;
+            currentSeconds = reader.CurrentTime.TotalSeconds;
         
             // Segment index of the playback position: 7.5 s gives floor(7.5/3) = 2.
-            double d = Math.Floor(c/programmedNumber);
+            double segmentIndex = Math.Floor(currentSeconds/secondsPerSegment);
 
-            if(c >= untilTime){
+            if(currentSeconds >= untilTime){
                 _playfor.Stop();
                 waveOut.Stop();
             }
             else
             {
-                if(d == currentArrayValue){
+                if(segmentIndex == currentArrayValue){
                     // Wait; do nothing
                 }
                 else{
@@ -343,9 +343,9 @@ namespace CapstoneEventMusicEditor.UI.Songs
                     // The repeteEvent value is what LED values will be used to illuminate the lights 
                         connected = EventPlayer.EventsPlayer(songEvent);
                     else
-                        connected = EventPlayer.EventsPlayer(EventPlayer.CurrentConfig[(int) d]);
+                        connected = EventPlayer.EventsPlayer(EventPlayer.CurrentConfig[(int) segmentIndex]);
 
-                    currentArrayValue = d;
+                    currentArrayValue = segmentIndex;
                     // EventsPlayer's return value shows or hides the COM4 alert popup.
                     NotPluggedInToCOM4(connected);
                 }
@@ -363,10 +363,10 @@ namespace CapstoneEventMusicEditor.UI.Songs
 
             EventPlayer.ClearedBeforeLeaving = false;
 
-            double roundDown = Math.Floor(EventPositionStart.Value/programmedNumber);
+            double roundDown = Math.Floor(EventPositionStart.Value/secondsPerSegment);
             // Start rounds down and end rounds up, so partly covered segments are included: 4 to 7
             // s covers indices 1 and 2.
-            double roundUp = Math.Ceiling(EventPositionEnd.Value/programmedNumber);
+            double roundUp = Math.Ceiling(EventPositionEnd.Value/secondsPerSegment);
             for (int i = (int) roundDown; i < (int) roundUp; i++)
             {
                 //  Makes a copy of the current event for when the song is repeated 
@@ -424,8 +424,8 @@ namespace CapstoneEventMusicEditor.UI.Songs
 
             EventPlayer.ClearedBeforeLeaving = false;
             
-            double roundDown = Math.Floor(EventPositionStart.Value/programmedNumber);
-            double roundUp = Math.Ceiling(EventPositionEnd.Value/programmedNumber);
+            double roundDown = Math.Floor(EventPositionStart.Value/secondsPerSegment);
+            double roundUp = Math.Ceiling(EventPositionEnd.Value/secondsPerSegment);
             for (int i = (int) roundDown; i < (int) roundUp; i++)
             {
                 // Colours are 0 to 3 and functions 0 to 4 (Circle is 4); Next's upper bound is
