@@ -59,11 +59,11 @@ namespace CapstoneEventMusicEditor.UI.Songs
             set { SetProperty(ref _Song, value); }
         }
 
-        public void SetSong(Song son)
+        public void SetSong(Song song)
         {
-            _editingSong = son;
+            _editingSong = song;
             Song = new SimpleEditableSong();
-            CopySong(son, Song);
+            CopySong(song, Song);
         }
 
         private void OnCancel()

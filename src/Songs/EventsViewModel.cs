@@ -80,22 +80,22 @@ namespace CapstoneEventMusicEditor.UI.Songs
             set { SetProperty(ref _Song, value); }
         }
 
-        public void SetSong(Song son)
+        public void SetSong(Song song)
         {
-            _editingSong = son;
-            EventPlayer.CurrentSong = son.PathToSong;
+            _editingSong = song;
+            EventPlayer.CurrentSong = song.PathToSong;
 
             // The events view reads these static EventPlayer fields on load to decide whether to
             // load a saved plan.
-            EventPlayer.DoesPathToEventsExist = son.DoesEventExist;
+            EventPlayer.DoesPathToEventsExist = song.DoesEventExist;
 
             if(EventPlayer.DoesPathToEventsExist)
             {
-                EventPlayer.PathToEvents = son.FilePathToEvent;
+                EventPlayer.PathToEvents = song.FilePathToEvent;
             }
 
             Song = new SimpleEditableSong();
-            CopySong(son, Song);
+            CopySong(song, Song);
         }
 
         private void CopySong(Song source, SimpleEditableSong target)
