@@ -44,26 +44,26 @@ namespace CapstoneEventMusicEditor.UI.Songs
     private void GrabPathFromLocalFS(object sender, RoutedEventArgs e)
     {
 
-      OpenFileDialog saveFileDialog = new OpenFileDialog();
-      saveFileDialog.FileName = "";
-      saveFileDialog.DefaultExt = ((Button)sender).Tag.ToString();
-      saveFileDialog.Filter = ((Button)sender).Tag.ToString() +  " |*" + ((Button)sender).Tag.ToString() + "| All files (*.*)|*.*";
-        saveFileDialog.CheckFileExists = true;
+      OpenFileDialog openFileDialog = new OpenFileDialog();
+      openFileDialog.FileName = "";
+      openFileDialog.DefaultExt = ((Button)sender).Tag.ToString();
+      openFileDialog.Filter = ((Button)sender).Tag.ToString() +  " |*" + ((Button)sender).Tag.ToString() + "| All files (*.*)|*.*";
+        openFileDialog.CheckFileExists = true;
 
-        bool? results = saveFileDialog.ShowDialog();
+        openFileDialog.ShowDialog();
 
         // A cancelled dialog leaves FileName empty, so neither field changes.
-        if(saveFileDialog.FileName != "" &&((Button)sender).Tag.ToString() == ".jpg" )
+        if(openFileDialog.FileName != "" &&((Button)sender).Tag.ToString() == ".jpg" )
         {
-            Image.Text = saveFileDialog.FileName;
+            Image.Text = openFileDialog.FileName;
             // Also kept in a static field, which SetSongLength uses when the bound Song has no
             // path.
-            AddEditSongViewModel.PathToImage = saveFileDialog.FileName;
+            AddEditSongViewModel.PathToImage = openFileDialog.FileName;
         }
-        else if(saveFileDialog.FileName != "" && ((Button)sender).Tag.ToString() == ".mp3")
+        else if(openFileDialog.FileName != "" && ((Button)sender).Tag.ToString() == ".mp3")
         {
-            PathToSong.Text = saveFileDialog.FileName;
-            AddEditSongViewModel.PathToSong = saveFileDialog.FileName;
+            PathToSong.Text = openFileDialog.FileName;
+            AddEditSongViewModel.PathToSong = openFileDialog.FileName;
         }
 
     }
