@@ -2,7 +2,6 @@ using System;
 using CapstoneEventMusicEditor.DataAccess;
 using CapstoneEventMusicEditor.UI.Data;
 using System.IO;
-using Microsoft.Win32;
 using NAudio.Wave;
 
 
@@ -147,7 +146,6 @@ namespace CapstoneEventMusicEditor.UI.Songs
             try
             {
                 // NAudio's audiofileReader lets you access the length of a song so this function does that
-                OpenFileDialog openFileDialog = new OpenFileDialog();
                 // Falls back to the path picked with the browse button when none is bound.
                 if(Song.PathToSong == null)
                 {
@@ -162,15 +160,13 @@ namespace CapstoneEventMusicEditor.UI.Songs
                         Song.Image = PathToImage;
                     }
 
-                    openFileDialog.FileName = Song.PathToSong;
                     if(File.Exists(Song.PathToSong))
                     {
                         AudioFileReader reader = new AudioFileReader(Song.PathToSong);
 
                         // Song length is stored in whole seconds, rounded down: 183.7 s becomes
                         // 183.
-                        double temp = Math.Floor(reader.TotalTime.TotalSeconds);
-                        Song.SongLength = (int) temp;
+                        Song.SongLength = (int) Math.Floor(reader.TotalTime.TotalSeconds);
                         reader.Dispose();
                     }
 
