@@ -179,9 +179,7 @@ namespace CapstoneEventMusicEditor.UI.EventEditor
                 // Only XML holding an EventConfig array, as written by Serialize, is accepted;
                 // other content throws from Deserialize, and the reader is still closed.
                 XmlSerializer serializer = new XmlSerializer(typeof(EventConfig[]));
-                var obj = serializer.Deserialize(streamReader);
-                streamReader.Close();
-                return (EventConfig[])obj;
+                return (EventConfig[])serializer.Deserialize(streamReader);
             }
         }
     }
